@@ -1,0 +1,9 @@
+namespace Vps
+{
+    /// <summary>
+    /// Empty placeholder type.
+    /// </summary>
+    class mySqlInfo
+    {
+    }
+}
