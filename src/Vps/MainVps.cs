@@ -55,6 +55,7 @@ namespace Vps
 			this.pictureBox1.Size = new System.Drawing.Size(1002, 43);
 			this.pictureBox1.TabIndex = 1;
 			this.pictureBox1.TabStop = false;
+			this.pictureBox1.Click += new System.EventHandler(this.pictureBox1_Click);
 			// 
 			// panel2
 			// 
@@ -346,6 +347,7 @@ namespace Vps
 
 		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
+			pictureBox1_Click(sender, e);
 		}
 	}
 }

@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Vps
+{
+    public partial class UserControl3 : UserControl
+    {
+        public UserControl3()
+        {
+            InitializeComponent();
+        }
+    }
+}
