@@ -166,7 +166,8 @@ namespace VHost
             // stops the rest, rolls back and rethrows. An empty array commits nothing and returns
             // true. The method returns true or throws, never false. Statements MySQL commits
             // implicitly, such as CREATE and DROP, are not undone by the rollback.
-            MySqlConnection conn = new MySqlConnection(connString);
+            // Allow User Variables keeps 'user'@localhost from being read as the parameter @localhost.
+            MySqlConnection conn = new MySqlConnection(connString + ";Allow User Variables=True");
             conn.Open();
             MySqlTransaction transaction = conn.BeginTransaction();
             MySqlCommand thisCommand = conn.CreateCommand();

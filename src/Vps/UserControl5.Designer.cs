@@ -24,6 +24,7 @@ namespace Vps
             this.label5 = new System.Windows.Forms.Label();
             this.btnIniSel = new System.Windows.Forms.Button();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.btnSetAuthor = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // btnSave
@@ -95,10 +96,21 @@ namespace Vps
             // 
             this.openFileDialog1.FileName = "openFileDialog1";
             // 
+            // btnSetAuthor
+            // 
+            this.btnSetAuthor.Location = new System.Drawing.Point(96, 91);
+            this.btnSetAuthor.Name = "btnSetAuthor";
+            this.btnSetAuthor.Size = new System.Drawing.Size(75, 23);
+            this.btnSetAuthor.TabIndex = 5;
+            this.btnSetAuthor.Text = "设置权限";
+            this.btnSetAuthor.UseVisualStyleBackColor = true;
+            this.btnSetAuthor.Click += new System.EventHandler(this.btnSetAuthor_Click);
+            // 
             // UserControl5
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.btnSetAuthor);
             this.Controls.Add(this.btnIniSel);
             this.Controls.Add(this.txtPhpIniFile);
             this.Controls.Add(this.label5);
@@ -123,5 +135,6 @@ namespace Vps
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.Button btnIniSel;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
+        private System.Windows.Forms.Button btnSetAuthor;
     }
 }

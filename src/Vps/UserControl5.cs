@@ -136,8 +136,8 @@ namespace Vps
             {
                 strMsg = dirAdmin.DelPathUser(txtWebPath.Text, "IIS_WPG");
                 LogInfo.WriteErrLogFile("清出" + txtWebPath.Text + "的IIS_WPG只读权限:" + strMsg);
-                // The read-only grant always targets D:\wwwroot, whatever path is in the box.
-                strMsg = dirAdmin.AddDirReadOnly("D:\\wwwroot", "IIS_WPG");
+                // The read-only grant goes to the path in the box.
+                strMsg = dirAdmin.AddDirReadOnly(txtWebPath.Text, "IIS_WPG");
                 LogInfo.WriteErrLogFile("设置" + txtWebPath.Text + "的IIS_WPG读写权限:" + strMsg);
             }
             catch (Exception err)
