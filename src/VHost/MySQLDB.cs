@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 namespace VHost
 {
     /// <summary>
@@ -248,13 +249,50 @@ namespace VHost
         }     
         #endregion
 
+        #region 数据库大小登记
+        // The databases with their user and size limit (MB), kept in MySqlDb.xml beside Vps.exe.
+        private static readonly string DbXmlFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MySqlDb.xml");
+
         public void RegisterDbInXml(string DbName, string UserName, int dbmaxsize)
         {
+            RemoveDbInXml(DbName);
+            XmlDocument doc = LoadDbXml();
+            XmlElement db = doc.CreateElement("Database");
+            db.SetAttribute("Name", DbName);
+            db.SetAttribute("User", UserName);
+            db.SetAttribute("MaxSize", dbmaxsize.ToString());
+            doc.DocumentElement.AppendChild(db);
+            doc.Save(DbXmlFile);
         }
 
         public void RemoveDbInXml(string DbName)
         {
+            XmlDocument doc = LoadDbXml();
+            XmlNodeList dbs = doc.DocumentElement.SelectNodes("Database");
+            for (int i = dbs.Count - 1; i >= 0; i--)
+            {
+                if (((XmlElement)dbs[i]).GetAttribute("Name") == DbName)
+                {
+                    doc.DocumentElement.RemoveChild(dbs[i]);
+                }
+            }
+            doc.Save(DbXmlFile);
         }
+
+        private static XmlDocument LoadDbXml()
+        {
+            XmlDocument doc = new XmlDocument();
+            if (File.Exists(DbXmlFile))
+            {
+                doc.Load(DbXmlFile);
+            }
+            else
+            {
+                doc.AppendChild(doc.CreateElement("Databases"));
+            }
+            return doc;
+        }
+        #endregion
 
         #region 读取数据库占用空间
         public string GetDBSize(string databasename)

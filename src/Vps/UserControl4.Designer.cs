@@ -1,29 +1,212 @@
 namespace Vps
 {
-    partial class UserControl4
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+
+    public partial class UserControl4 : UserControl
     {
         private System.ComponentModel.IContainer components = null;
 
+        private void InitializeComponent()
+        {
+            this.dataGridView1 = new System.Windows.Forms.DataGridView();
+            this.label1 = new System.Windows.Forms.Label();
+            this.txtDbName = new System.Windows.Forms.TextBox();
+            this.label2 = new System.Windows.Forms.Label();
+            this.txtUserName = new System.Windows.Forms.TextBox();
+            this.label3 = new System.Windows.Forms.Label();
+            this.txtPassword = new System.Windows.Forms.TextBox();
+            this.label4 = new System.Windows.Forms.Label();
+            this.txtDbSize = new System.Windows.Forms.TextBox();
+            this.btnRefresh = new System.Windows.Forms.Button();
+            this.btnDrop = new System.Windows.Forms.Button();
+            this.btnModifyPw = new System.Windows.Forms.Button();
+            this.btnSetRead = new System.Windows.Forms.Button();
+            this.btnSetWrite = new System.Windows.Forms.Button();
+            this.btnOutVisitor = new System.Windows.Forms.Button();
+            this.btnAddUser = new System.Windows.Forms.Button();
+            this.btnModifySize = new System.Windows.Forms.Button();
+            this.btnBackUp = new System.Windows.Forms.Button();
+            this.btnRestore = new System.Windows.Forms.Button();
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
+            base.SuspendLayout();
+            this.dataGridView1.AllowUserToAddRows = false;
+            this.dataGridView1.AllowUserToDeleteRows = false;
+            this.dataGridView1.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.dataGridView1.Location = new System.Drawing.Point(8, 8);
+            this.dataGridView1.Name = "dataGridView1";
+            this.dataGridView1.ReadOnly = true;
+            this.dataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dataGridView1.Size = new System.Drawing.Size(838, 300);
+            this.dataGridView1.TabIndex = 0;
+            this.dataGridView1.CellClick += new DataGridViewCellEventHandler(this.dataGridView1_CellClick);
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(13, 325);
+            this.label1.Name = "label1";
+            this.label1.TabIndex = 21;
+            this.label1.Text = "数据库名称：";
+            this.txtDbName.Location = new System.Drawing.Point(131, 320);
+            this.txtDbName.MaxLength = 50;
+            this.txtDbName.Name = "txtDbName";
+            this.txtDbName.Size = new System.Drawing.Size(300, 21);
+            this.txtDbName.TabIndex = 1;
+            this.label2.AutoSize = true;
+            this.label2.Location = new System.Drawing.Point(13, 352);
+            this.label2.Name = "label2";
+            this.label2.TabIndex = 22;
+            this.label2.Text = "数据库用户：";
+            this.txtUserName.Location = new System.Drawing.Point(131, 347);
+            this.txtUserName.MaxLength = 16;
+            this.txtUserName.Name = "txtUserName";
+            this.txtUserName.Size = new System.Drawing.Size(300, 21);
+            this.txtUserName.TabIndex = 2;
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(13, 379);
+            this.label3.Name = "label3";
+            this.label3.TabIndex = 23;
+            this.label3.Text = "数据库密码：";
+            this.txtPassword.Location = new System.Drawing.Point(131, 374);
+            this.txtPassword.MaxLength = 50;
+            this.txtPassword.Name = "txtPassword";
+            this.txtPassword.Size = new System.Drawing.Size(300, 21);
+            this.txtPassword.TabIndex = 3;
+            this.label4.AutoSize = true;
+            this.label4.Location = new System.Drawing.Point(13, 406);
+            this.label4.Name = "label4";
+            this.label4.TabIndex = 24;
+            this.label4.Text = "数据库大小(MB)：";
+            this.txtDbSize.Location = new System.Drawing.Point(131, 401);
+            this.txtDbSize.MaxLength = 10;
+            this.txtDbSize.Name = "txtDbSize";
+            this.txtDbSize.Size = new System.Drawing.Size(300, 21);
+            this.txtDbSize.TabIndex = 4;
+            this.btnRefresh.Location = new System.Drawing.Point(13, 436);
+            this.btnRefresh.Name = "btnRefresh";
+            this.btnRefresh.Size = new System.Drawing.Size(75, 23);
+            this.btnRefresh.TabIndex = 5;
+            this.btnRefresh.Text = "刷新";
+            this.btnRefresh.UseVisualStyleBackColor = true;
+            this.btnRefresh.Click += new EventHandler(this.btnRefresh_Click);
+            this.btnDrop.Location = new System.Drawing.Point(94, 436);
+            this.btnDrop.Name = "btnDrop";
+            this.btnDrop.Size = new System.Drawing.Size(75, 23);
+            this.btnDrop.TabIndex = 6;
+            this.btnDrop.Text = "删除";
+            this.btnDrop.UseVisualStyleBackColor = true;
+            this.btnDrop.Click += new EventHandler(this.btnDrop_Click);
+            this.btnModifyPw.Location = new System.Drawing.Point(175, 436);
+            this.btnModifyPw.Name = "btnModifyPw";
+            this.btnModifyPw.Size = new System.Drawing.Size(75, 23);
+            this.btnModifyPw.TabIndex = 7;
+            this.btnModifyPw.Text = "修改密码";
+            this.btnModifyPw.UseVisualStyleBackColor = true;
+            this.btnModifyPw.Click += new EventHandler(this.btnModifyPw_Click);
+            this.btnSetRead.Location = new System.Drawing.Point(256, 436);
+            this.btnSetRead.Name = "btnSetRead";
+            this.btnSetRead.Size = new System.Drawing.Size(75, 23);
+            this.btnSetRead.TabIndex = 8;
+            this.btnSetRead.Text = "只读";
+            this.btnSetRead.UseVisualStyleBackColor = true;
+            this.btnSetRead.Click += new EventHandler(this.btnSetRead_Click);
+            this.btnSetWrite.Location = new System.Drawing.Point(337, 436);
+            this.btnSetWrite.Name = "btnSetWrite";
+            this.btnSetWrite.Size = new System.Drawing.Size(75, 23);
+            this.btnSetWrite.TabIndex = 9;
+            this.btnSetWrite.Text = "读写";
+            this.btnSetWrite.UseVisualStyleBackColor = true;
+            this.btnSetWrite.Click += new EventHandler(this.btnSetWrite_Click);
+            this.btnOutVisitor.Location = new System.Drawing.Point(13, 465);
+            this.btnOutVisitor.Name = "btnOutVisitor";
+            this.btnOutVisitor.Size = new System.Drawing.Size(75, 23);
+            this.btnOutVisitor.TabIndex = 10;
+            this.btnOutVisitor.Text = "远程访问";
+            this.btnOutVisitor.UseVisualStyleBackColor = true;
+            this.btnOutVisitor.Click += new EventHandler(this.btnOutVisitor_Click);
+            this.btnAddUser.Location = new System.Drawing.Point(94, 465);
+            this.btnAddUser.Name = "btnAddUser";
+            this.btnAddUser.Size = new System.Drawing.Size(75, 23);
+            this.btnAddUser.TabIndex = 11;
+            this.btnAddUser.Text = "添加用户";
+            this.btnAddUser.UseVisualStyleBackColor = true;
+            this.btnAddUser.Click += new EventHandler(this.btnAddUser_Click);
+            this.btnModifySize.Location = new System.Drawing.Point(175, 465);
+            this.btnModifySize.Name = "btnModifySize";
+            this.btnModifySize.Size = new System.Drawing.Size(75, 23);
+            this.btnModifySize.TabIndex = 12;
+            this.btnModifySize.Text = "修改大小";
+            this.btnModifySize.UseVisualStyleBackColor = true;
+            this.btnModifySize.Click += new EventHandler(this.btnModifySize_Click);
+            this.btnBackUp.Location = new System.Drawing.Point(256, 465);
+            this.btnBackUp.Name = "btnBackUp";
+            this.btnBackUp.Size = new System.Drawing.Size(75, 23);
+            this.btnBackUp.TabIndex = 13;
+            this.btnBackUp.Text = "备份";
+            this.btnBackUp.UseVisualStyleBackColor = true;
+            this.btnBackUp.Click += new EventHandler(this.btnBackUp_Click);
+            this.btnRestore.Location = new System.Drawing.Point(337, 465);
+            this.btnRestore.Name = "btnRestore";
+            this.btnRestore.Size = new System.Drawing.Size(75, 23);
+            this.btnRestore.TabIndex = 14;
+            this.btnRestore.Text = "还原";
+            this.btnRestore.UseVisualStyleBackColor = true;
+            this.btnRestore.Click += new EventHandler(this.btnRestore_Click);
+            base.AutoScaleDimensions = new SizeF(6f, 12f);
+            base.AutoScaleMode = AutoScaleMode.Font;
+            base.Controls.Add(this.dataGridView1);
+            base.Controls.Add(this.label1);
+            base.Controls.Add(this.txtDbName);
+            base.Controls.Add(this.label2);
+            base.Controls.Add(this.txtUserName);
+            base.Controls.Add(this.label3);
+            base.Controls.Add(this.txtPassword);
+            base.Controls.Add(this.label4);
+            base.Controls.Add(this.txtDbSize);
+            base.Controls.Add(this.btnRefresh);
+            base.Controls.Add(this.btnDrop);
+            base.Controls.Add(this.btnModifyPw);
+            base.Controls.Add(this.btnSetRead);
+            base.Controls.Add(this.btnSetWrite);
+            base.Controls.Add(this.btnOutVisitor);
+            base.Controls.Add(this.btnAddUser);
+            base.Controls.Add(this.btnModifySize);
+            base.Controls.Add(this.btnBackUp);
+            base.Controls.Add(this.btnRestore);
+            base.Name = "UserControl4";
+            base.Size = new Size(854, 548);
+            base.Load += new EventHandler(this.UserControl4_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
+            base.ResumeLayout(false);
+            base.PerformLayout();
+        }
+
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing && (this.components != null))
             {
-                components.Dispose();
+                this.components.Dispose();
             }
             base.Dispose(disposing);
         }
 
-        private void InitializeComponent()
-        {
-            this.SuspendLayout();
-            // 
-            // UserControl4
-            // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Name = "UserControl4";
-            this.Size = new System.Drawing.Size(854, 548);
-            this.ResumeLayout(false);
-        }
+        private DataGridView dataGridView1;
+        private Label label1;
+        private TextBox txtDbName;
+        private Label label2;
+        private TextBox txtUserName;
+        private Label label3;
+        private TextBox txtPassword;
+        private Label label4;
+        private TextBox txtDbSize;
+        private Button btnRefresh;
+        private Button btnDrop;
+        private Button btnModifyPw;
+        private Button btnSetRead;
+        private Button btnSetWrite;
+        private Button btnOutVisitor;
+        private Button btnAddUser;
+        private Button btnModifySize;
+        private Button btnBackUp;
+        private Button btnRestore;
     }
 }

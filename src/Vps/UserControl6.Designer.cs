@@ -92,7 +92,7 @@ namespace Vps
             this.txtDataPath.Name = "txtDataPath";
             this.txtDataPath.Size = new System.Drawing.Size(0x1df, 0x15);
             this.txtDataPath.TabIndex = 9;
-            this.txtDataPath.Text = @"E:\VHostData\MySql5.1\Program\bin\";
+            this.txtDataPath.Text = "/usr/bin/";
             this.txtDataPath.Visible = false;
             this.label4.AutoSize = true;
             this.label4.Location = new System.Drawing.Point(0x16, 0x17d);
