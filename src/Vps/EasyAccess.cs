@@ -50,11 +50,13 @@ namespace Vps
             }
         }
 
-        public int ExecuteNonQuery(string sql)
+        /// <summary>Runs a statement; values, if any, go in as @p0, @p1, ... in order.</summary>
+        public int ExecuteNonQuery(string sql, params object[] values)
         {
             using (SqliteConnection conn = Open())
             using (SqliteCommand cmd = new SqliteCommand(sql, conn))
             {
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
                 return cmd.ExecuteNonQuery();
             }
         }

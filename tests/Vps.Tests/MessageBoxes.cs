@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Xunit;
+
+// The panels share the settings file, the servers and the open message boxes: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Vps.Tests
 {
