@@ -221,7 +221,6 @@ namespace SqlServerStandIn
                 if (who == null || !logins.ContainsKey(who)) throw Err(15007, "'" + who + "' is not a valid login or you do not have permission.");
                 string user = a[1] ?? who;
                 if (d.Users.ContainsKey(user)) throw Err(15023, "User, group, or role '" + user + "' already exists in the current database.");
-                if (d.Users.Values.Contains(who, CI)) throw Err(15063, "The login already has an account under a different user name.");
                 Change(s, d, "GRANT ACCESS " + user, () => d.Users[user] = who, () => d.Users.Remove(user));
             }
             else if (proc == "sp_dropuser")
@@ -267,7 +266,7 @@ namespace SqlServerStandIn
             {
                 cols = new[] { "name", "dbid", "status" };
                 foreach (Database d in dbs.Values.OrderBy(x => x.Id))
-                    rows.Add(Row(cols, d.Name, (long)d.Id, (d.Online ? 0L : 512) + (d.Access == "SINGLE_USER" ? 4096 : 0) + (d.Access == "RESTRICTED_USER" ? 2048 : 0) + (d.Recovery == "SIMPLE" ? 8 : 0)));
+                    rows.Add(Row(cols, d.Name, (long)d.Id, (d.Online ? 0L : 512) + (d.Access == "SINGLE_USER" ? 4096 : 0) + (d.Recovery == "SIMPLE" ? 8 : 0)));
             }
             else if (table == "sysfiles")
             {

@@ -16,7 +16,7 @@ namespace SqlServerStandIn
 
         static readonly Regex Lex = new Regex(@"\s+|--[^\n]*|(N?'(?:[^']|'')*')|(\[(?:[^\]]|\]\])*\])|(\d+(?:\.\d+)?(?:KB|MB|GB)?)(?!\w)|([@#\w]+)|(.)", RegexOptions.IgnoreCase);
         static readonly string[] Starts = { "CREATE", "ALTER", "DROP", "EXEC", "EXECUTE", "SELECT", "BACKUP", "RESTORE", "DUMP", "DBCC" };
-        static readonly string[] Options = { "SIMPLE", "FULL", "BULK_LOGGED", "SINGLE_USER", "MULTI_USER", "RESTRICTED_USER", "OFFLINE", "ONLINE" };
+        static readonly string[] Options = { "SIMPLE", "FULL", "BULK_LOGGED", "SINGLE_USER", "MULTI_USER", "OFFLINE", "ONLINE" };
         static readonly Dictionary<string, string[]> Procs = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase)
         {
             { "sp_addlogin", new[] { "@loginame", "@passwd", "@defdb" } },
@@ -346,11 +346,11 @@ namespace SqlServerStandIn
             {
                 Need("(");
                 string type = Ident().ToLower();
-                if (Kw("(")) { Str(); Need(")"); }
+                if (type != "float" && type != "int") throw Engine.Err(243, "Type " + type + " is not a defined system type.");
                 Need(",");
                 Item x = Expr();
                 Need(")");
-                return row => Cast(type, x(row));
+                return row => type == "float" ? Convert.ToDouble(x(row)) : (object)Convert.ToInt64(x(row));
             }
             Tok t = Peek;
             if (t == null || t.K == 'p') throw Syntax();
@@ -367,13 +367,6 @@ namespace SqlServerStandIn
                 if (!row.TryGetValue(t.T, out v)) throw Engine.Err(207, "Invalid column name '" + t.T + "'.");
                 return v;
             };
-        }
-
-        static object Cast(string type, object v)
-        {
-            if (type == "float") return Convert.ToDouble(v, CultureInfo.InvariantCulture);
-            if (type == "int") return Convert.ToInt64(v, CultureInfo.InvariantCulture);
-            throw Engine.Err(243, "Type " + type + " is not a defined system type.");
         }
 
         static object Arith(char op, object a, object b)
