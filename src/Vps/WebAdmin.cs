@@ -502,7 +502,7 @@ namespace Vps
                                     // a new entry. Because the removal happens right before the
                                     // break, the Hashtable enumerator is never advanced after the
                                     // change.
-                                    htPage.Remove(key);
+                                    htPage.Remove(key.Key);
                                     break;
                                 }
                             }
@@ -557,7 +557,7 @@ namespace Vps
                                 isok = true;
                                 // htPage is consumed here just as in the per-site version.
                                 // Leftover keys are appended as new entries.
-                                htPage.Remove(key);
+                                htPage.Remove(key.Key);
                                 break;
                             }
                         }
@@ -617,7 +617,7 @@ namespace Vps
                                     {
                                         oo += ";" + ssvalue;
                                         isok = true;
-                                        htPage.Remove(key);
+                                        htPage.Remove(key.Key);
                                         break;
                                     }
                                 }
@@ -1887,13 +1887,14 @@ namespace Vps
             {
                 if (Child.SchemaClassName == "IIsWebServer" && Child.Properties["servercomment"].Value.ToString() == WebSiteName)
                 {
-                    foreach (DirectoryEntry virdir in Child.Children)
+                    DirectoryEntry root = new DirectoryEntry("IIS://localhost/W3SVC/" + Child.Name + "/ROOT");
+                    foreach (DirectoryEntry virdir in root.Children)
                     {
-                        // The name match is case-sensitive. Only direct children of the site node
-                        // are searched, not children under root.
+                        // The name match is case-sensitive. Virtual directories are children of
+                        // root, where CreatVirDir makes them.
                         if (virdir.Name == VirDirName)
                         {
-                            Child.Children.Remove(virdir);
+                            root.Children.Remove(virdir);
                             return "删除成功！";
                         }
 
