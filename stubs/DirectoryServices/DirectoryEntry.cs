@@ -166,9 +166,12 @@ namespace System.DirectoryServices
             return new DirectoryEntry(parent.Path + "/" + (string)child.Attribute("Name"));
         }
 
+        /// <summary>Removes the entry, and a removed account from the groups it was a member of.</summary>
         public void Remove(DirectoryEntry entry)
         {
-            Tree.Get(entry.Path).Remove();
+            XElement node = Tree.Get(entry.Path);
+            node.Parent.Descendants("V").Where(v => Tree.Same((string)v.Parent.Attribute("Name"), "Members") && Tree.Same(v.Value, entry.Path)).Remove();
+            node.Remove();
             Tree.Save();
         }
     }

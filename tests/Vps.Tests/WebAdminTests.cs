@@ -10,7 +10,6 @@ using Xunit;
 namespace Vps.Tests
 {
     /// <summary>The IIS and account jobs of WebAdmin and UserAdmin, on the ADSI stand-in's tree.</summary>
-    [Collection("Adsi")]
     public class WebAdminTests
     {
         public const string W3svc = "IIS://localhost/W3SVC";
@@ -27,7 +26,7 @@ namespace Vps.Tests
             File.Delete(Environment.GetEnvironmentVariable("VPS_ADSI_TREE") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AdsiTree.xml"));
         }
 
-        static string NewSite(string name, string grantIP = null)
+        internal static string NewSite(string name, string grantIP = null)
         {
             Hashtable site = new Hashtable { { "ServerComment", name }, { "ServerBindings", new object[] { ":80:" + name + ".example.com", ":80:www." + name + ".example.com" } } };
             Hashtable root = new Hashtable { { "Path", "/srv/" + name }, { "AnonymousUserName", name }, { "AnonymousUserPass", "pw" } };
@@ -239,6 +238,7 @@ namespace Vps.Tests
             Assert.NotEqual(password, Value(machine + "/alpha", "PasswordHash"));
             Assert.Equal("删除用户成功", users.RemoveUser("alpha"));
             Assert.False(users.IsHasUser("alpha"));
+            Assert.Null(Value(machine + "/webUsers", "Members"));
 
             users.AddGroup("ftpUsers", "FTP");
             Assert.True(users.IsHasGroup("FTPUSERS"));
