@@ -5,7 +5,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-// The panels share the settings file, the servers and the open message boxes: one test at a time.
+// The panels share the settings file, the ADSI tree, the servers and the open message boxes: one
+// test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Vps.Tests

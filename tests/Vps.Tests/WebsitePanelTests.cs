@@ -4,9 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-// The panel tests share the settings database and the ADSI tree file, so tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Vps.Tests
 {
     public class WebsitePanelTests
