@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds 网站管理助手, starts the servers it needs (MariaDB for MySQL, the SQL Server stand-in) and
-# opens the program on the display ($DISPLAY, or a virtual one when none is set).
+# opens the program on the display ($DISPLAY, or the virtual display :99 when none is set).
 # `bash start.sh servers` only builds and starts the servers.
 set -euo pipefail
 top=$(cd "$(dirname "$0")" && pwd)
@@ -25,9 +25,18 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/"$MSSQL_PORT") 2>/dev/null; then
     for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/"$MSSQL_PORT") 2>/dev/null && break; sleep 1; done
 fi
 
+# Without a display, a virtual one (:99) for the program and the tests.
+x99() { [ -f /tmp/.X99-lock ] && kill -0 "$(tr -d ' ' </tmp/.X99-lock)" 2>/dev/null; }
+if [ -z "${DISPLAY:-}" ] && ! x99; then
+    (Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 &)
+    for i in $(seq 30); do x99 && break; sleep 1; done
+    sleep 1
+fi
+
 [ "${1:-}" = servers ] && exit 0
 
 # Windows' tools (cmd.exe, cacls.exe, aspnet_regiis.exe) come from the stand-ins in stubs/.
 export PATH="$top/stubs/bin:$PATH" windir="$top/stubs/windir" MONO_IOMAP=all
+export DISPLAY=${DISPLAY:-:99}
 cd src/Vps/bin/Debug/net48
-if [ -n "${DISPLAY:-}" ]; then exec mono Vps.exe; else exec xvfb-run -a mono Vps.exe; fi
+exec mono Vps.exe
