@@ -14,7 +14,7 @@ namespace Vps.Tests
             using (MainVps form = new MainVps())
             {
                 MethodInfo clicked = typeof(MainVps).GetMethod("OnOutlookBarItemClicked", BindingFlags.Instance | BindingFlags.NonPublic);
-                Panel panel2 = (Panel)typeof(MainVps).GetField("panel2", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Panel panel2 = MessageBoxes.Field<Panel>(form, "panel2");
 
                 clicked.Invoke(form, new object[] { new OutlookBarBand("配置信息"), new OutlookBarItem("网站参数配置", 0) });
                 Assert.IsType<UserControl5>(Assert.Single(panel2.Controls.Cast<Control>()));
