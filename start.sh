@@ -16,7 +16,7 @@ if ! mysqladmin ping --silent 2>/dev/null; then
     (mysqld_safe --user=mysql >/dev/null 2>&1 &)
     for i in $(seq 60); do mysqladmin ping --silent 2>/dev/null && break; sleep 1; done
 fi
-mysql -uroot -p"$MYSQL_ROOT_PW" -e 'select 1' >/dev/null 2>&1 ||
+mysql -uroot -p"$MYSQL_ROOT_PW" --protocol=tcp -e 'select 1' >/dev/null 2>&1 ||
     mysql -uroot -e "ALTER USER root@localhost IDENTIFIED VIA mysql_native_password USING PASSWORD('$MYSQL_ROOT_PW')"
 
 # The SQL Server stand-in (stubs/SqlServer) on 127.0.0.1.

@@ -585,10 +585,8 @@ namespace Vps
             }
         }
         /// <summary>
-        /// This applies the error-page merge to every site. The one htPage table is shared across
-        /// sites and each matched key is removed from it. A page that replaces an entry on one site
-        /// is therefore no longer offered to the sites that follow, and the leftover keys are
-        /// appended to every site.
+        /// This applies the error-page merge to every site. Each site works from its own copy of
+        /// htPage, so a page that replaces an entry on one site is offered to every site.
         /// </summary>
         public string ModifyAllSiteErrPage(Hashtable htPage)
         {
@@ -601,6 +599,7 @@ namespace Vps
                 {
                     try
                     {
+                        Hashtable sitePage = (Hashtable)htPage.Clone();
                         object[] SiteErrs = (object[])Child.Properties["HttpErrors"].Value;
                         string oo = "";
                         foreach (string s in SiteErrs)
@@ -609,7 +608,7 @@ namespace Vps
                             bool isok = false;
                             if (sdd[1] == "*")
                             {
-                                foreach (DictionaryEntry key in htPage)
+                                foreach (DictionaryEntry key in sitePage)
                                 {
                                     string keys = key.Key.ToString();
                                     string ssvalue = key.Value.ToString();
@@ -617,7 +616,7 @@ namespace Vps
                                     {
                                         oo += ";" + ssvalue;
                                         isok = true;
-                                        htPage.Remove(key.Key);
+                                        sitePage.Remove(key.Key);
                                         break;
                                     }
                                 }
@@ -627,7 +626,7 @@ namespace Vps
                                 oo += ";" + s;
                             }
                         }
-                        foreach (DictionaryEntry key in htPage)
+                        foreach (DictionaryEntry key in sitePage)
                         {
                             oo += ";" + key.Value.ToString();
                         }

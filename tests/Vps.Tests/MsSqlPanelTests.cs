@@ -62,8 +62,15 @@ namespace Vps.Tests
             Box(panel, "txtDbName").Text = name;
             Box(panel, "txtUserName").Text = name + "u";
             Box(panel, "txtPassword").Text = "pw";
-            Assert.Equal(new[] { "创建" + name + "成功" }, MessageBoxes.Click(panel, "btnAdd_Click"));
-            Assert.True(File.Exists(Path.Combine(dir, name + ".mdf")));
+            try
+            {
+                Assert.Equal(new[] { "创建" + name + "成功" }, MessageBoxes.Click(panel, "btnAdd_Click"));
+                Assert.True(File.Exists(Path.Combine(dir, name + ".mdf")));
+            }
+            finally
+            {
+                new MsSQLDB(Sa + "vpssa").DropDb(name, name + "u");
+            }
         }
     }
 }

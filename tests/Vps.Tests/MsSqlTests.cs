@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
@@ -8,14 +9,26 @@ namespace Vps.Tests
 {
     /// <summary>
     /// MsSQLDB's jobs against the SQL Server stand-in, which must already be running on
-    /// 127.0.0.1:1433 with sa password vpssa. Each test makes its own databases and logins.
+    /// 127.0.0.1:1433 with sa password vpssa. Each test makes its own databases and logins, and
+    /// drops them at its end.
     /// </summary>
-    public class MsSqlTests
+    public class MsSqlTests : IDisposable
     {
         const string Sa = "Data Source=127.0.0.1,1433;Initial Catalog=master;User ID=sa;Password=vpssa";
         const string Ok = "能够正确连接数据库";
         static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "vps-sql-" + Guid.NewGuid().ToString("N"))).FullName;
         readonly MsSQLDB db = new MsSQLDB(Sa);
+        readonly List<string> made = new List<string>(), logins = new List<string>();
+
+        public void Dispose()
+        {
+            // Newest first: a restored database holds the user of the one it was backed up from.
+            made.Reverse();
+            foreach (string name in made) db.DropDb(name, name + "u");
+            foreach (string login in logins)
+                try { MsSQLDB.ExecuteTransQuery(Sa, new[] { "exec sp_droplogin N'" + login + "'" }); }
+                catch (SqlException) { }
+        }
 
         // Without pooling each check is a fresh login.
         static string Conn(string database, string user, string pwd)
@@ -29,6 +42,7 @@ namespace Vps.Tests
         string NewDb()
         {
             string name = NewName();
+            made.Add(name);
             Assert.Equal("创建" + name + "成功", db.CreateDb(name, name + "u", "pw1", Dir, 50, 20));
             return name;
         }
@@ -137,6 +151,7 @@ namespace Vps.Tests
         public void ExecuteTransQueryKeepsAllStatementsOrNoneAfterAFailingOne()
         {
             string a = NewName(), b = NewName();
+            logins.AddRange(new[] { a, b });
             string addA = "exec sp_addlogin N'" + a + "', 'pw'", addB = "exec sp_addlogin N'" + b + "', 'pw'";
             Assert.Throws<SqlException>(() => MsSQLDB.ExecuteTransQuery(Sa, new[] { addA, addA }));
             Assert.Contains("Login failed", MsSQLDB.CheckState(Conn("master", a, "pw")));

@@ -115,9 +115,11 @@ namespace Vps.Tests
             Assert.DoesNotContain(@"404,*,FILE,C:\WINDOWS\help\iisHelp\common\404.htm", errors);
             Assert.Equal("ok", web.ModifyBootSiteErrPage(new Hashtable { { "500", "500,*,FILE,/srv/500.htm" } }));
             Assert.Contains("500,*,FILE,/srv/500.htm", (object[])Value(W3svc, "HttpErrors"));
-            Assert.Equal("2", web.ModifyAllSiteErrPage(new Hashtable { { "403", "403,*,FILE,/srv/403.htm" } }));
-            Assert.Contains("403,*,FILE,/srv/403.htm", (object[])Value(W3svc + "/1", "HttpErrors"));
-            Assert.Contains("403,*,FILE,/srv/403.htm", (object[])Value(W3svc + "/2", "HttpErrors"));
+            // Every site gets the new 405 page in place of its own, and keeps its other entries.
+            object[][] before = { (object[])Value(W3svc + "/1", "HttpErrors"), errors };
+            Assert.Equal("2", web.ModifyAllSiteErrPage(new Hashtable { { "405", "405,*,URL,/e405.htm" } }));
+            for (int i = 0; i < 2; i++)
+                Assert.Equal(before[i].Select(e => ((string)e).StartsWith("405,") ? "405,*,URL,/e405.htm" : e), (object[])Value(W3svc + "/" + (i + 1), "HttpErrors"));
         }
 
         [Fact]
