@@ -255,8 +255,7 @@ namespace VHost
 
         public void RegisterDbInXml(string DbName, string UserName, int dbmaxsize)
         {
-            RemoveDbInXml(DbName);
-            XmlDocument doc = LoadDbXml();
+            XmlDocument doc = LoadDbXmlWithout(DbName);
             XmlElement db = doc.CreateElement("Database");
             db.SetAttribute("Name", DbName);
             db.SetAttribute("User", UserName);
@@ -267,19 +266,11 @@ namespace VHost
 
         public void RemoveDbInXml(string DbName)
         {
-            XmlDocument doc = LoadDbXml();
-            XmlNodeList dbs = doc.DocumentElement.SelectNodes("Database");
-            for (int i = dbs.Count - 1; i >= 0; i--)
-            {
-                if (((XmlElement)dbs[i]).GetAttribute("Name") == DbName)
-                {
-                    doc.DocumentElement.RemoveChild(dbs[i]);
-                }
-            }
-            doc.Save(DbXmlFile);
+            LoadDbXmlWithout(DbName).Save(DbXmlFile);
         }
 
-        private static XmlDocument LoadDbXml()
+        // MySqlDb.xml as read (or empty when there is none yet), without DbName's entries.
+        private static XmlDocument LoadDbXmlWithout(string DbName)
         {
             XmlDocument doc = new XmlDocument();
             if (File.Exists(DbXmlFile))
@@ -289,6 +280,14 @@ namespace VHost
             else
             {
                 doc.AppendChild(doc.CreateElement("Databases"));
+            }
+            XmlNodeList dbs = doc.DocumentElement.SelectNodes("Database");
+            for (int i = dbs.Count - 1; i >= 0; i--)
+            {
+                if (((XmlElement)dbs[i]).GetAttribute("Name") == DbName)
+                {
+                    doc.DocumentElement.RemoveChild(dbs[i]);
+                }
             }
             return doc;
         }
