@@ -58,11 +58,12 @@ namespace VHost
 
             try
             {
-                // The database name is also used as the account name here.
-                SetDbWrite(databasename, databasename);
+                // The database name is also used as the account name here. A failed grant is
+                // reported after the size is registered.
+                string grant = SetDbWrite(databasename, databasename);
                 RemoveDbInXml(databasename);
                 RegisterDbInXml(databasename, databasename, dbmaxsize);
-                result = "修改数据库大小" + databasename + "成功";
+                result = "修改数据库大小" + databasename + (grant == "添加权限成功" ? "成功" : "错误" + grant);
             }
             catch (Exception err)
             {
@@ -232,12 +233,11 @@ namespace VHost
                 string CommandStr = "";
                 CommandStr = "mysql -u" + QuoteArg(UserName) + " -p" + QuoteArg(PassWord) + " -hlocalhost " + QuoteArg(databasename) + " < " + QuoteArg(backuptodatabase) + "";
                 string ExeCommand = DBPath;
-                // Standard error is discarded here, so the success text is returned even when
-                // mysql reported errors.
-                this.StartCmd(ExeCommand, CommandStr);
+                // Anything mysql wrote to standard error is reported as the restore's error.
+                string strRst = this.StartCmd(ExeCommand, CommandStr);
 
 
-                result = "还原数据库成功";
+                result = strRst == "" ? "还原数据库成功" : "还原数据库错误" + strRst;
 
             }
             catch (Exception err)
@@ -437,6 +437,8 @@ namespace VHost
             // Without this line cmd.exe keeps waiting for input and ReadToEnd below never returns.
             cmd.StandardInput.WriteLine("exit");
             result = cmd.StandardError.ReadToEnd();
+            cmd.WaitForExit();
+            cmd.Close();
             return result;
         }
 

@@ -264,8 +264,11 @@ namespace Vps
 		/// </summary>
 		private void OnOutlookBarItemClicked(OutlookBarBand band, OutlookBarItem item)
 		{
-			// Clear only detaches the old panels from panel2; it does not dispose them.
+			// Clear only detaches the old panels from panel2, so they are disposed after it.
+			Control[] old = new Control[panel2.Controls.Count];
+			panel2.Controls.CopyTo(old, 0);
 			panel2.Controls.Clear();
+			foreach (Control c in old) c.Dispose();
 			// These comparisons must match the item texts set in InitializeOutlookBar character
 			// for character; an item whose text matches none leaves panel2 empty.
 			if(item.Text == "添加网站")

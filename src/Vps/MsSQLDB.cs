@@ -137,10 +137,9 @@ namespace Vps
                    // AddUser opens the connection only when it is closed, so it is closed here
                    // before the call.
                    conn.Close();
-	               // AddUser reports failure in its return value, which is ignored, so creation
-	               // can report success without a working login.
-	               AddUser(databasename, UserName, pwd);
-				   outstr= ("创建" + databasename + "成功");			   
+	               // AddUser reports failure in its return value, which follows the success text.
+	               string addUser = AddUser(databasename, UserName, pwd);
+				   outstr= ("创建" + databasename + "成功") + (addUser == "添加用户成功" ? "" : addUser);			   
             }
             catch(Exception e)
             {
@@ -314,9 +313,9 @@ namespace Vps
             {
                 SqlCommand cmd = conn.CreateCommand();
                 conn.Open();
-                // The database is put back to multi_user before coming online, undoing the
-                // SINGLE_USER state that DBOffline leaves.
-                cmd.CommandText = "alter database " + QuoteName(databasename) + " SET SINGLE_USER with ROLLBACK IMMEDIATE \r\nalter database " + QuoteName(databasename) + "  \r\nset   multi_user  \r\nalter database " + QuoteName(databasename) + "  \r\nset   online    ";
+                // The database comes online first, as an offline one takes no access mode, and is
+                // then put back to multi_user, undoing the SINGLE_USER state that DBOffline leaves.
+                cmd.CommandText = "alter database " + QuoteName(databasename) + "  \r\nset   online    \r\nalter database " + QuoteName(databasename) + " SET SINGLE_USER with ROLLBACK IMMEDIATE \r\nalter database " + QuoteName(databasename) + "  \r\nset   multi_user  ";
                 cmd.ExecuteNonQuery();
                 conn.Close();
                 outstr = "数据库联机成功";
@@ -383,9 +382,8 @@ namespace Vps
             SQLStr = "sp_dropdevice";
             myMasterComm = new SqlCommand(SQLStr, conn);
             myMasterComm.CommandType = CommandType.StoredProcedure;
-            // The parameter is declared as VarChar(20), so names longer than 20 characters are cut
-            // short when sent.
-            param = myMasterComm.Parameters.Add("@logicalname", SqlDbType.VarChar, 20);
+            // The parameter is declared as sysname, NVarChar(128), so the whole name is sent.
+            param = myMasterComm.Parameters.Add("@logicalname", SqlDbType.NVarChar, 128);
             param.Direction = ParameterDirection.Input;
             param.Value = databasename;
             try
@@ -406,7 +404,7 @@ namespace Vps
             param = myMasterComm.Parameters.Add("@devtype", SqlDbType.VarChar, 20);
             param.Direction = ParameterDirection.Input;
             param.Value = @"disk";
-            param = myMasterComm.Parameters.Add("@logicalname", SqlDbType.VarChar, 20);
+            param = myMasterComm.Parameters.Add("@logicalname", SqlDbType.NVarChar, 128);
             param.Direction = ParameterDirection.Input;
             param.Value = databasename;
             param = myMasterComm.Parameters.Add("@physicalname", SqlDbType.NVarChar, 260);
@@ -534,9 +532,9 @@ namespace Vps
             {
                 SqlCommand cmd = conn.CreateCommand();
                 conn.Open();
-                // Each of the three steps is run through EXEC. A failure at any step jumps to the
+                // The three steps run as plain statements. A failure at any step jumps to the
                 // catch and reports the whole operation as failed.
-                cmd.CommandText = "EXEC DUMP TRANSACTION " + QuoteName(databasename) + " WITH NO_LOG ;  EXEC BACKUP LOG " + QuoteName(databasename) + "  WITH NO_LOG ;  EXEC DBCC SHRINKDATABASE(" + QuoteName(databasename) + ") ;  ";
+                cmd.CommandText = "DUMP TRANSACTION " + QuoteName(databasename) + " WITH NO_LOG ;  BACKUP LOG " + QuoteName(databasename) + "  WITH NO_LOG ;  DBCC SHRINKDATABASE(" + QuoteName(databasename) + ") ;  ";
                 cmd.ExecuteNonQuery();
                 conn.Close();
                 outstr = "清空日志成功";

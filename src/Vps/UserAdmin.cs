@@ -24,6 +24,7 @@ namespace Vps
             using (DirectoryEntry path = new DirectoryEntry(PATH))
             {
                 foreach (DirectoryEntry childs in path.Children)
+                using (childs)
                 {
                     // Compares without case, and matches any child of the machine entry, groups
                     // and services included, not only users.
@@ -69,10 +70,10 @@ namespace Vps
                     {
                         AddGroup(group, group);
                     }
-                    DirectoryEntry grp = dir.Children.Find(group, "Group");
                     // Membership is added by the user's ADSI path, which is valid only after
                     // CommitChanges has created the account.
-                    grp.Invoke("Add", new object[] { child.Path.ToString() });
+                    using (DirectoryEntry grp = dir.Children.Find(group, "Group"))
+                        grp.Invoke("Add", new object[] { child.Path.ToString() });
                 }
             }
             ret += "成功";
@@ -89,6 +90,7 @@ namespace Vps
             using (DirectoryEntry path = new DirectoryEntry(PATH))
             {
                 foreach (DirectoryEntry childs in path.Children)
+                using (childs)
                 {
                     // Matches only User entries, and the name comparison is case-sensitive, unlike
                     // IsHasUser. If no user matches, nothing happens.
@@ -112,6 +114,7 @@ namespace Vps
             using (DirectoryEntry dir = new DirectoryEntry(PATH))
             {
                 foreach (DirectoryEntry child in dir.Children)
+                using (child)
                 {
                     if ((child.SchemaClassName == "User") && (child.Name.ToString() == username))
                     {
@@ -172,10 +175,10 @@ namespace Vps
             using (DirectoryEntry path = new DirectoryEntry(PATH))
             {
                 foreach (DirectoryEntry childs in path.Children)
+                using (childs)
                 {
-                    // Any child with this name counts, so a user with the same name also returns
-                    // true.
-                    if (childs.Name.ToLower() == groupName.ToLower())
+                    // Only a group with this name counts, not a user or service.
+                    if (childs.SchemaClassName.ToLower() == "group" && childs.Name.ToLower() == groupName.ToLower())
                     {
                         returnvalue = true;
                         break;

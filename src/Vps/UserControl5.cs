@@ -98,8 +98,8 @@ namespace Vps
         /// <param name="e"></param>
         private void btnSelDataPath_Click(object sender, EventArgs e)
         {
-            folderBrowserDialog1.ShowDialog();
-            this.txtWebPath.Text = folderBrowserDialog1.SelectedPath;
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+                this.txtWebPath.Text = folderBrowserDialog1.SelectedPath;
         }
 
         private void btnIniSel_Click(object sender, EventArgs e)

@@ -42,8 +42,13 @@ namespace Vps
 
         private void btnModifyPw_Click(object sender, EventArgs e)
         {
-            this.ModifyPw();
-            this.saveData();
+            string str = this.ModifyPw();
+            // The new password is stored only when the server took it.
+            if (str.StartsWith("修改用户本地密码成功"))
+            {
+                str = str + this.saveData();
+            }
+            MessageBox.Show(str);
         }
 
         /// <summary>
@@ -62,16 +67,15 @@ namespace Vps
 
         private void btnSelDataPath_Click(object sender, EventArgs e)
         {
-            // The dialog result is not checked, so on cancel the box receives SelectedPath as it
-            // stands, which may be the previous choice or empty.
-            this.folderBrowserDialog1.ShowDialog();
-            this.txtDataPath.Text = this.folderBrowserDialog1.SelectedPath;
+            // On cancel the box keeps its path.
+            if (this.folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+                this.txtDataPath.Text = this.folderBrowserDialog1.SelectedPath;
         }
 
         private void btnSelPath_Click(object sender, EventArgs e)
         {
-            this.folderBrowserDialog1.ShowDialog();
-            this.txtDataBakePath.Text = this.folderBrowserDialog1.SelectedPath;
+            if (this.folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+                this.txtDataBakePath.Text = this.folderBrowserDialog1.SelectedPath;
         }
 
         private void btnTest_Click(object sender, EventArgs e)

@@ -718,9 +718,9 @@ namespace Vps
                                 DirectoryEntry en2 = en;
                                 DirectoryEntry en3 = en;
                                 // This walks the segments one level at a time. en3 ends up as the
-                                // parent of the last node that was looked up. If a middle segment
-                                // is missing, getNextEn receives null and throws.
-                                for (; pi < paths.Length; pi++)
+                                // parent of the last node that was looked up. If a segment is
+                                // missing, the walk stops with en2 null and nothing is removed.
+                                for (; pi < paths.Length && en2 != null; pi++)
                                 {
                                     en3 = en2;
                                     en2 = getNextEn(en2, paths[pi]);
@@ -1626,8 +1626,9 @@ namespace Vps
                 vDir.Properties["DontLog"][0] = true;
 
                 vDir.Properties["AuthFlags"][0] = 1;
-                vDir.Properties["AnonymousUserName"][0] = "test";
-                vDir.Properties["AnonymousUserPass"][0] = "test";
+                // The directory runs as the anonymous account its site has.
+                vDir.Properties["AnonymousUserName"][0] = findDir.Properties["AnonymousUserName"].Value;
+                vDir.Properties["AnonymousUserPass"][0] = findDir.Properties["AnonymousUserPass"].Value;
                 vDir.Properties["AppPoolId"][0] = _appPool;
                 vDir.CommitChanges();
                 return "";
@@ -1649,13 +1650,13 @@ namespace Vps
                 foreach (DirectoryEntry el in site.Children)
                 {
                     // 查找说明（ServerComment）与网站名称相同的站点
-                    str = el.Properties["ServerComment"][0].ToString();
+                    str = Convert.ToString(el.Properties["ServerComment"].Value);
 
                     if (webSiteName == str)
                     {
                         // The first child whose ServerComment matches gives the id. A child
-                        // without ServerComment, or with a non-numeric name, goes to the catch and
-                        // returns 0.
+                        // without ServerComment is passed over; a non-numeric name goes to the
+                        // catch and returns 0.
                         id = Convert.ToInt32(el.Name);
                         return id;
                     }

@@ -162,6 +162,7 @@ namespace SqlServerStandIn
             NotInTran(s, "ALTER DATABASE");
             Database d = Find(name);
             if (option == "ONLINE" || option == "OFFLINE") d.Online = option == "ONLINE";
+            else if (!d.Online) Open(name); // an offline database takes no other option: error 942
             else if (option.EndsWith("_USER")) d.Access = option;
             else d.Recovery = option;
             Write(d);

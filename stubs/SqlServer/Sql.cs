@@ -131,7 +131,7 @@ namespace SqlServerStandIn
 
         Func<Result> Statement()
         {
-            if (Kw("EXEC") || Kw("EXECUTE")) return Starts.Any(Is) ? Statement() : Exec();
+            if (Kw("EXEC") || Kw("EXECUTE")) return Starts.Any(Is) ? throw Syntax() : Exec();
             if (Kw("CREATE"))
             {
                 Need("DATABASE");

@@ -17,10 +17,11 @@ namespace Vps.Tests
                 Panel panel2 = MessageBoxes.Field<Panel>(form, "panel2");
 
                 clicked.Invoke(form, new object[] { new OutlookBarBand("配置信息"), new OutlookBarItem("网站参数配置", 0) });
-                Assert.IsType<UserControl5>(Assert.Single(panel2.Controls.Cast<Control>()));
+                Control first = Assert.IsType<UserControl5>(Assert.Single(panel2.Controls.Cast<Control>()));
 
                 clicked.Invoke(form, new object[] { new OutlookBarBand("MYSQL数据库管理"), new OutlookBarItem("添加MYSQL数据库", 0) });
                 Assert.IsType<UserControl3>(Assert.Single(panel2.Controls.Cast<Control>()));
+                Assert.True(first.IsDisposed);
             }
         }
     }

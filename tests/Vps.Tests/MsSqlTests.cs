@@ -39,9 +39,9 @@ namespace Vps.Tests
         static string NewName() { return "t" + Guid.NewGuid().ToString("N").Substring(0, 12); }
 
         /// <summary>Creates a database whose login is its name plus "u", with password pw1.</summary>
-        string NewDb()
+        string NewDb(string suffix = "")
         {
-            string name = NewName();
+            string name = NewName() + suffix;
             made.Add(name);
             Assert.Equal("创建" + name + "成功", db.CreateDb(name, name + "u", "pw1", Dir, 50, 20));
             return name;
@@ -62,6 +62,10 @@ namespace Vps.Tests
             Assert.True(File.Exists(Path.Combine(Dir, name + "_log.ldf")));
             Assert.Equal(Ok, MsSQLDB.CheckState(Conn(name, name + "u", "pw1")));
             Assert.StartsWith("创建" + name + "错误", db.CreateDb(name, name + "v", "pw1", Dir, 50, 20));
+            // A login that is taken: the database is made, the user's failure is told.
+            string other = NewName();
+            made.Add(other);
+            Assert.StartsWith("创建" + other + "成功添加用户错误", db.CreateDb(other, name + "u", "pw1", Dir, 50, 20));
         }
 
         [Fact]
@@ -100,7 +104,8 @@ namespace Vps.Tests
         [Fact]
         public void BackUpThenRestoreOverAnotherDatabase()
         {
-            string source = NewDb(), target = NewDb(), bak = Dir + "\\" + source + ".bak";
+            // The source's name is longer than 20 characters, the device takes it whole.
+            string source = NewDb("_longer_name"), target = NewDb(), bak = Dir + "\\" + source + ".bak";
             Assert.Equal("成功", db.BackUpDataBase(source, bak));
             Assert.True(File.Exists(Path.Combine(Dir, source + ".bak")));
 

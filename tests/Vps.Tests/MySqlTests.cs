@@ -130,6 +130,8 @@ namespace Vps.Tests
             Run("drop table t1", UserConn(db, "pw1"));
             Assert.Equal(new[] { "还原数据库成功" }, MessageBoxes.Click(panel, "btnRestore_Click"));
             Assert.Equal(2L, Convert.ToInt64(Query(UserConn(db, "pw1"), "select count(*) from t1").Rows[0][0]));
+            MessageBoxes.Field<TextBox>(panel, "txtPassword").Text = "wrong";
+            Assert.StartsWith("还原数据库错误", Assert.Single(MessageBoxes.Click(panel, "btnRestore_Click")));
 
             Assert.Equal(new[] { "删除数据库成功" }, MessageBoxes.Click(panel, "btnDrop_Click"));
             Assert.Equal(0, Query(Root, "show databases like '" + db + "'").Rows.Count);

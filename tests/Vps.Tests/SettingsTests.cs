@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using VHost;
 using Xunit;
@@ -57,9 +58,24 @@ namespace Vps.Tests
             // No stored connection yet: the password change fails, the settings are still added.
             Assert.EndsWith("添加配置成功", Assert.Single(MessageBoxes.Click(panel, "btnSave_Click")));
             Assert.Equal(MySqlConn(RootPw), MessageBoxes.Field<TextBox>(panel, "txtConnStr").Text);
+            // Cancelling the folder dialog keeps the path in the box.
+            using (Timer cancel = new Timer { Interval = 50 })
+            {
+                cancel.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
+                cancel.Start();
+                MessageBoxes.Click(panel, "btnSelPath_Click");
+            }
+            Assert.Equal("/tmp/vps-mysql-bak", MessageBoxes.Field<TextBox>(panel, "txtDataBakePath").Text);
             Assert.Equal(new[] { "能够正确连接数据库" }, MessageBoxes.Click(panel, "btnTest_Click"));
             MessageBoxes.Field<TextBox>(panel, "txtConnStr").Text = MySqlConn("wrong");
             Assert.Contains("Access denied", Assert.Single(MessageBoxes.Click(panel, "btnTest_Click")));
+
+            // A stored password the server refuses: the change fails, and the new one is not stored.
+            new EasyAccess().ExecuteNonQuery("update DbMySqlConfig set RootPw='wrong'");
+            MessageBoxes.Field<TextBox>(panel, "txtRootPw").Text = "vpsroot3";
+            Assert.StartsWith("修改用户本地密码错误", Assert.Single(MessageBoxes.Click(panel, "btnModifyPw_Click")));
+            Assert.Equal("wrong", new EasyAccess().ExecuteDataTable("select RootPw from DbMySqlConfig").Rows[0][0]);
+            new EasyAccess().ExecuteNonQuery("update DbMySqlConfig set RootPw='" + RootPw + "'");
 
             UserControl6 reopened = new UserControl6();
             MessageBoxes.Click(reopened, "UserControl6_Load");

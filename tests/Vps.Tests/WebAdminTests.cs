@@ -170,6 +170,7 @@ namespace Vps.Tests
             NewSite("alpha");
             Assert.Equal("", web.CreatVirDir("Monitor", "/srv/monitor", ""));
             Assert.Equal("/LM/W3SVC/1/ROOT/Monitor", Value(W3svc + "/1/ROOT/Monitor", "AppRoot"));
+            Assert.Equal("IUSR_" + Environment.MachineName, Value(W3svc + "/1/ROOT/Monitor", "AnonymousUserName"));
             Assert.Equal("创建虚拟成功", web.CreatVirDir(new Hashtable(), new Hashtable { { "AccessFlags", 1 } }, "alpha", "files", "/srv/old"));
             Assert.Equal("创建虚拟成功", web.CreatVirDir(new Hashtable(), new Hashtable(), "alpha", "FILES", "/srv/files"));
             Assert.Equal("/srv/files", Value(W3svc + "/2/ROOT/files", "Path"));
