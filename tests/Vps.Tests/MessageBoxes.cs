@@ -12,7 +12,8 @@ using Xunit;
 namespace Vps.Tests
 {
     /// <summary>
-    /// Runs a panel's handler, closes each MessageBox it opens and returns their texts in order.
+    /// Runs a panel's handler, closes each MessageBox and other dialog it opens (a dialog closed so
+    /// is cancelled) and returns the MessageBox texts in order.
     /// </summary>
     static class MessageBoxes
     {
@@ -23,9 +24,10 @@ namespace Vps.Tests
             timer.Interval = 50;
             timer.Tick += delegate
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
-                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                    if (box.GetType().Name == "MessageBoxForm")
+                        texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                     box.Close();
                 }
             };

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using VHost;
 using Xunit;
@@ -59,12 +58,7 @@ namespace Vps.Tests
             Assert.EndsWith("添加配置成功", Assert.Single(MessageBoxes.Click(panel, "btnSave_Click")));
             Assert.Equal(MySqlConn(RootPw), MessageBoxes.Field<TextBox>(panel, "txtConnStr").Text);
             // Cancelling the folder dialog keeps the path in the box.
-            using (Timer cancel = new Timer { Interval = 50 })
-            {
-                cancel.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
-                cancel.Start();
-                MessageBoxes.Click(panel, "btnSelPath_Click");
-            }
+            MessageBoxes.Click(panel, "btnSelPath_Click");
             Assert.Equal("/tmp/vps-mysql-bak", MessageBoxes.Field<TextBox>(panel, "txtDataBakePath").Text);
             Assert.Equal(new[] { "能够正确连接数据库" }, MessageBoxes.Click(panel, "btnTest_Click"));
             MessageBoxes.Field<TextBox>(panel, "txtConnStr").Text = MySqlConn("wrong");
