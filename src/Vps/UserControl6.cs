@@ -83,8 +83,8 @@ namespace Vps
             // The test uses the connection string as typed, not the saved settings, so edits can
             // be tried before saving.
             string connStr = this.txtConnStr.Text;
-            string str2 = MySqlHelper.CheckState(connStr);
-            MessageBox.Show(str2);
+            string result = MySqlHelper.CheckState(connStr);
+            MessageBox.Show(result);
         }
 
         private void LoadFunction()
@@ -123,10 +123,8 @@ namespace Vps
         private string ModifyPw()
         {
             string str = "";
-            // The variable named newPassWord holds the user name from the read-only user box, and
-            // the password box goes in as the third argument.
-            string newPassWord = this.txtRootUser.Text.Trim();
-            string text = this.txtRootPw.Text.Trim();
+            string userName = this.txtRootUser.Text.Trim();
+            string newPassWord = this.txtRootPw.Text.Trim();
             string dbname = this.txtMysqlDb.Text;
             try
             {
@@ -134,8 +132,8 @@ namespace Vps
                 // The connection comes from MySqlConfig, not from the text boxes, so it reflects
                 // the stored settings from before this save.
                 string connstring = config.getConn();
-                MySQLDB mylsql = new MySQLDB(connstring);
-                str = mylsql.ModifyPwd(dbname, newPassWord, text);
+                MySQLDB mysql = new MySQLDB(connstring);
+                str = mysql.ModifyPwd(dbname, userName, newPassWord);
             }
             catch (Exception exception)
             {
@@ -160,13 +158,13 @@ namespace Vps
         private string saveData()
         {
             string str = "";
-            string str2 = "";
-            string str3 = SqlQuote(this.txtRootUser.Text);
-            string str4 = SqlQuote(this.txtRootPw.Text);
-            string str5 = SqlQuote(this.txtMysqlDb.Text);
-            string str6 = SqlQuote(this.txtMySqlServer.Text);
-            string str7 = SqlQuote(this.txtDataPath.Text);
-            string str8 = SqlQuote(this.txtDataBakePath.Text);
+            string sql = "";
+            string rootUser = SqlQuote(this.txtRootUser.Text);
+            string rootPw = SqlQuote(this.txtRootPw.Text);
+            string rootDbName = SqlQuote(this.txtMysqlDb.Text);
+            string dbServer = SqlQuote(this.txtMySqlServer.Text);
+            string dataPath = SqlQuote(this.txtDataPath.Text);
+            string dataBakePath = SqlQuote(this.txtDataBakePath.Text);
             EasyAccess access = new EasyAccess();
             try
             {
@@ -174,14 +172,14 @@ namespace Vps
                 {
                     // The update has no WHERE clause, so it rewrites every row, keeping all copies
                     // equal to the one LoadFunction reads.
-                    str2 = "update    DbMySqlConfig  set RootUser='" + str3 + "',RootPw='" + str4 + "',RootDbName='" + str5 + "',DBServer='" + str6 + "',DBDataPath='" + str7 + "',DBDataBakePath='" + str8 + "'   ";
-                    access.ExecuteNonQuery(str2);
+                    sql = "update    DbMySqlConfig  set RootUser='" + rootUser + "',RootPw='" + rootPw + "',RootDbName='" + rootDbName + "',DBServer='" + dbServer + "',DBDataPath='" + dataPath + "',DBDataBakePath='" + dataBakePath + "'   ";
+                    access.ExecuteNonQuery(sql);
                     str = "修改配置成功";
                 }
                 else
                 {
-                    str2 = "insert into DbMySqlConfig (RootUser,RootPw,RootDbName,DBServer,DBDataPath,DBDataBakePath)  values ('" + str3 + "','" + str4 + "','" + str5 + "','" + str6 + "','" + str7 + "','" + str8 + "')  ";
-                    access.ExecuteNonQuery(str2);
+                    sql = "insert into DbMySqlConfig (RootUser,RootPw,RootDbName,DBServer,DBDataPath,DBDataBakePath)  values ('" + rootUser + "','" + rootPw + "','" + rootDbName + "','" + dbServer + "','" + dataPath + "','" + dataBakePath + "')  ";
+                    access.ExecuteNonQuery(sql);
                     str = "添加配置成功";
                 }
             }
@@ -189,7 +187,7 @@ namespace Vps
             {
                 // On failure LoadFunction is skipped, so hasConfig and the boxes keep their
                 // earlier state.
-                return (str = "记录access数据错误");
+                return "记录access数据错误";
             }
             // Reloading sets hasConfig after the first insert, so the next save updates instead of
             // inserting a second row.
