@@ -23,19 +23,19 @@ namespace VHost
         public static string CheckState(string connString)
         {
             // Returns a fixed success text or the exception message, never throws.
-            String strReslut = "";
+            String strResult = "";
             try
             {
                 MySqlConnection conn = new MySqlConnection(connString);
                 conn.Open();
                 conn.Close();
-                strReslut = "能够正确连接数据库";
+                strResult = "能够正确连接数据库";
             }
             catch (System.Exception ex)
             {
-                strReslut = ex.Message;
+                strResult = ex.Message;
             }
-            return strReslut;
+            return strResult;
         }
 
         /// <summary>

@@ -82,9 +82,8 @@ namespace Vps
                 l_conn.Close();
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string rr = e.Message;
                 return false;
             }
         }
@@ -417,9 +416,8 @@ namespace Vps
                 // its own failure.
                 myMasterComm.ExecuteNonQuery();
             }
-            catch (Exception addumperr)
+            catch (Exception)
             {
-                string rrr = "错误" + addumperr.Message;
             }
 
             //备份数据库至已存在的备份设备上
@@ -432,7 +430,6 @@ namespace Vps
             }
             catch (Exception err)
             {
-                string rrr=err.Message;
                 conn.Close();
                 return "错误"+err.Message;
             }
@@ -460,11 +457,11 @@ namespace Vps
             // This assumes row 0 is the data file and row 1 the log. A backup with more files, or
             // with that order reversed, moves the wrong files.
             string mdfname = dbmdfFile.Rows[0][0].ToString();
-            string mdffoldname = dbmdfFile.Rows[1][0].ToString();
+            string ldfname = dbmdfFile.Rows[1][0].ToString();
            
             // Other sessions are forced off so RESTORE can replace the database; WITH REPLACE
             // allows overwriting an existing database of a different origin.
-            string SQLStr = "ALTER DATABASE "+QuoteName(databasename)+" SET SINGLE_USER with ROLLBACK IMMEDIATE  ; RESTORE DATABASE " + QuoteName(databasename) + "  FROM DISK = '" + QuoteLiteral(databasefile) + "'  WITH REPLACE,  MOVE '" + QuoteLiteral(mdfname) + "' TO '" + QuoteLiteral(dbpath) + @"\" + QuoteLiteral(databasename) + ".mdf',  MOVE '" + QuoteLiteral(mdffoldname) + "' TO '" + QuoteLiteral(dbpath) + @"\" + QuoteLiteral(databasename) + "_log.ldf'   ";
+            string SQLStr = "ALTER DATABASE "+QuoteName(databasename)+" SET SINGLE_USER with ROLLBACK IMMEDIATE  ; RESTORE DATABASE " + QuoteName(databasename) + "  FROM DISK = '" + QuoteLiteral(databasefile) + "'  WITH REPLACE,  MOVE '" + QuoteLiteral(mdfname) + "' TO '" + QuoteLiteral(dbpath) + @"\" + QuoteLiteral(databasename) + ".mdf',  MOVE '" + QuoteLiteral(ldfname) + "' TO '" + QuoteLiteral(dbpath) + @"\" + QuoteLiteral(databasename) + "_log.ldf'   ";
             SqlCommand myMasterComm = new SqlCommand(SQLStr, conn);
             myMasterComm.CommandType = CommandType.Text;
 
@@ -477,7 +474,6 @@ namespace Vps
             }
             catch(Exception e)
             {
-                string err = e.Message;
                 outstr="恢复错误" + e.Message;
             }
 
@@ -492,9 +488,8 @@ namespace Vps
             }
             catch(Exception e)
             {
-                string err = e.Message;
                 outstr = outstr + "重新分配权限错误" + e.Message;
-            };
+            }
 
             try
             {
@@ -504,9 +499,8 @@ namespace Vps
             }
             catch(Exception e)
             {
-                string err = e.Message;
                 outstr = outstr + "重新设置数据库OWner错误" + e.Message;
-            };
+            }
             conn.Close();
             return outstr;
         }
@@ -740,8 +734,7 @@ namespace Vps
                     // built is null here and throws.
                     myconn[j].Close();
                 }
-                string a1 = er.Message + k;
-                return a1;
+                return er.Message + k;
 
             }
             return "chenggong";
