@@ -288,7 +288,7 @@ namespace Vps
                             {
                                 ClassList[i] = DenyIPList[i];
                             }
-                            bool objman = (bool)(objSecurity.InvokeMember("GrantByDefault",
+                            bool grantByDefault = (bool)(objSecurity.InvokeMember("GrantByDefault",
                                 BindingFlags.NonPublic |
                                 BindingFlags.Instance |
                                 BindingFlags.Public |
@@ -296,7 +296,7 @@ namespace Vps
                                 BindingFlags.GetProperty, null, objIPSecurityMem, null));
                             // The deny list only has an effect when access is granted by default,
                             // so GrantByDefault is switched on first.
-                            if (objman != true)
+                            if (grantByDefault != true)
                             {
                                 objSecurity.InvokeMember("GrantByDefault",
                                     BindingFlags.SetProperty | BindingFlags.Public |
@@ -317,13 +317,13 @@ namespace Vps
                         //不屏蔽任何IP
                         Type objSecurity = VirDir.Properties["IPSecurity"][0].GetType();
                         object objIPSecurityMem = VirDir.Properties["IPSecurity"][0];
-                        bool objman = (bool)(objSecurity.InvokeMember("GrantByDefault",
+                        bool grantByDefault = (bool)(objSecurity.InvokeMember("GrantByDefault",
                             BindingFlags.NonPublic |
                             BindingFlags.Instance |
                             BindingFlags.Public |
                             BindingFlags.DeclaredOnly |
                             BindingFlags.GetProperty, null, objIPSecurityMem, null));
-                        if (objman != true)
+                        if (grantByDefault != true)
                         {
                             objSecurity.InvokeMember("GrantByDefault",
                                 BindingFlags.SetProperty | BindingFlags.Public |
@@ -440,25 +440,25 @@ namespace Vps
             {
                 if (Child.SchemaClassName == "IIsWebServer" && Child.Properties["servercomment"].Value.ToString() == WebSiteName)
                 {
-                    int nowC = Convert.ToInt32(Child.Properties["MaxConnections"].Value);
-                    int cc = ConnectNum;
+                    int current = Convert.ToInt32(Child.Properties["MaxConnections"].Value);
+                    int newConnects = ConnectNum;
                     if (Tag.ToLower() == "sub")
                     {
-                        if (nowC > ConnectNum)
+                        if (current > ConnectNum)
                         {
-                            cc = nowC - ConnectNum;
+                            newConnects = current - ConnectNum;
                         }
                         else
                         {
-                            cc = 0;
+                            newConnects = 0;
                         }
                     }
                     if (Tag.ToLower() == "add")
                     {
                         // An addition is not capped and could overflow int for very large values.
-                        cc = nowC + ConnectNum;
+                        newConnects = current + ConnectNum;
                     }
-                    Child.Properties["MaxConnections"].Value = cc;
+                    Child.Properties["MaxConnections"].Value = newConnects;
 
                     Child.CommitChanges();
                 }
@@ -476,27 +476,27 @@ namespace Vps
                     // HttpErrors is cast to object[], so the site must hold more than one error
                     // entry. A single string value would make the cast throw.
                     object[] SiteErrs = (object[])Child.Properties["HttpErrors"].Value;
-                    string oo = "";
+                    string errPages = "";
                     // Each HttpErrors entry is a comma-separated record. Its first field is the
                     // status code matched against the htPage keys, and keys are trimmed first. An
-                    // entry with no comma throws on sdd[1].
+                    // entry with no comma throws on fields[1].
                     foreach (string s in SiteErrs)
                     {
-                        string[] sdd = s.Split(',');
-                        bool isok = false;
+                        string[] fields = s.Split(',');
+                        bool replaced = false;
                         // Only entries whose second comma-separated field is "*" can be swapped
                         // for a page from htPage. Entries with any other value in that field are
                         // always copied through unchanged.
-                        if (sdd[1] == "*")
+                        if (fields[1] == "*")
                         {
                             foreach (DictionaryEntry key in htPage)
                             {
-                                string keys = key.Key.ToString();
-                                string ssvalue = key.Value.ToString();
-                                if (sdd[0] == keys.Trim())
+                                string code = key.Key.ToString();
+                                string page = key.Value.ToString();
+                                if (fields[0] == code.Trim())
                                 {
-                                    oo += ";" + ssvalue;
-                                    isok = true;
+                                    errPages += ";" + page;
+                                    replaced = true;
                                     // Removing the matched key means each htPage entry is used at
                                     // most once. Whatever stays in the table is appended later as
                                     // a new entry. Because the removal happens right before the
@@ -507,9 +507,9 @@ namespace Vps
                                 }
                             }
                         }
-                        if (!isok)
+                        if (!replaced)
                         {
-                            oo += ";" + s;
+                            errPages += ";" + s;
                         }
                     }
                     // Codes in htPage that matched no existing "*" entry are added at the end.
@@ -517,15 +517,15 @@ namespace Vps
                     // only those leftovers.
                     foreach (DictionaryEntry key in htPage)
                     {
-                        oo += ";" + key.Value.ToString();
+                        errPages += ";" + key.Value.ToString();
                     }
                     // This drops the leading ";" that every append adds. If HttpErrors and htPage
-                    // were both empty, oo would be "" and Substring(1, -1) would throw.
-                    oo = oo.Substring(1, oo.Length - 1);
+                    // were both empty, errPages would be "" and Substring(1, -1) would throw.
+                    errPages = errPages.Substring(1, errPages.Length - 1);
                     // Splitting on ';' rebuilds the multi-valued list. Any ';' inside a page value
                     // from htPage would split that value into separate entries.
-                    string[] sd = oo.Split(';');
-                    Child.Properties["HttpErrors"].Value = sd;
+                    string[] newErrs = errPages.Split(';');
+                    Child.Properties["HttpErrors"].Value = newErrs;
                     Child.CommitChanges();
 
                 }
@@ -538,23 +538,23 @@ namespace Vps
             {
                 DirectoryEntry Iis = new DirectoryEntry("IIS://localhost/W3SVC");
                 object[] SiteErrs = (object[])Iis.Properties["HttpErrors"].Value;
-                string oo = "";
+                string errPages = "";
                 foreach (string s in SiteErrs)
                 {
-                    string[] sdd = s.Split(',');
-                    bool isok = false;
+                    string[] fields = s.Split(',');
+                    bool replaced = false;
                     // The same "*" match-and-replace merge as in ModifySiteErrPage, applied to the
                     // W3SVC root node. Entries there serve as defaults for the sites below.
-                    if (sdd[1] == "*")
+                    if (fields[1] == "*")
                     {
                         foreach (DictionaryEntry key in htPage)
                         {
-                            string keys = key.Key.ToString();
-                            string ssvalue = key.Value.ToString();
-                            if (sdd[0] == keys.Trim())
+                            string code = key.Key.ToString();
+                            string page = key.Value.ToString();
+                            if (fields[0] == code.Trim())
                             {
-                                oo += ";" + ssvalue;
-                                isok = true;
+                                errPages += ";" + page;
+                                replaced = true;
                                 // htPage is consumed here just as in the per-site version.
                                 // Leftover keys are appended as new entries.
                                 htPage.Remove(key.Key);
@@ -562,20 +562,20 @@ namespace Vps
                             }
                         }
                     }
-                    if (!isok)
+                    if (!replaced)
                     {
-                        oo += ";" + s;
+                        errPages += ";" + s;
                     }
                 }
                 foreach (DictionaryEntry key in htPage)
                 {
-                    oo += ";" + key.Value.ToString();
+                    errPages += ";" + key.Value.ToString();
                 }
                 // This strips the leading ";". Empty HttpErrors plus an empty htPage makes
                 // Substring throw, and the catch returns it as an error string.
-                oo = oo.Substring(1, oo.Length - 1);
-                string[] sd = oo.Split(';');
-                Iis.Properties["HttpErrors"].Value = sd;
+                errPages = errPages.Substring(1, errPages.Length - 1);
+                string[] newErrs = errPages.Split(';');
+                Iis.Properties["HttpErrors"].Value = newErrs;
                 Iis.CommitChanges();
                 return "ok";
             }
@@ -601,38 +601,38 @@ namespace Vps
                     {
                         Hashtable sitePage = (Hashtable)htPage.Clone();
                         object[] SiteErrs = (object[])Child.Properties["HttpErrors"].Value;
-                        string oo = "";
+                        string errPages = "";
                         foreach (string s in SiteErrs)
                         {
-                            string[] sdd = s.Split(',');
-                            bool isok = false;
-                            if (sdd[1] == "*")
+                            string[] fields = s.Split(',');
+                            bool replaced = false;
+                            if (fields[1] == "*")
                             {
                                 foreach (DictionaryEntry key in sitePage)
                                 {
-                                    string keys = key.Key.ToString();
-                                    string ssvalue = key.Value.ToString();
-                                    if (sdd[0] == keys.Trim())
+                                    string code = key.Key.ToString();
+                                    string page = key.Value.ToString();
+                                    if (fields[0] == code.Trim())
                                     {
-                                        oo += ";" + ssvalue;
-                                        isok = true;
+                                        errPages += ";" + page;
+                                        replaced = true;
                                         sitePage.Remove(key.Key);
                                         break;
                                     }
                                 }
                             }
-                            if (!isok)
+                            if (!replaced)
                             {
-                                oo += ";" + s;
+                                errPages += ";" + s;
                             }
                         }
                         foreach (DictionaryEntry key in sitePage)
                         {
-                            oo += ";" + key.Value.ToString();
+                            errPages += ";" + key.Value.ToString();
                         }
-                        oo = oo.Substring(1, oo.Length - 1);
-                        string[] sd = oo.Split(';');
-                        Child.Properties["HttpErrors"].Value = sd;
+                        errPages = errPages.Substring(1, errPages.Length - 1);
+                        string[] newErrs = errPages.Split(';');
+                        Child.Properties["HttpErrors"].Value = newErrs;
                         Child.CommitChanges();
                         count++;
                     }
@@ -675,9 +675,9 @@ namespace Vps
             {
                 if (Child.SchemaClassName == "IIsWebServer" && Child.Properties["servercomment"].Value.ToString().ToLower() == WebSiteName.ToLower())
                 {
-                    foreach (DirectoryEntry en in Child.Children)
+                    foreach (DirectoryEntry root in Child.Children)
                     {
-                        if (en.Name.ToLower() == "root")
+                        if (root.Name.ToLower() == "root")
                         {
                             if (IsQuXiao)
                             {
@@ -687,14 +687,14 @@ namespace Vps
                                 if (paths.Length > 0)
                                 {
                                     string PathStr = paths[0];
-                                    foreach (DirectoryEntry en1 in en.Children)
+                                    foreach (DirectoryEntry child in root.Children)
                                     {
-                                        if (en1.Name == PathStr)
+                                        if (child.Name == PathStr)
                                         {
                                             // Removing while enumerating is followed right away by
                                             // break, so the enumeration is never continued after
                                             // the change.
-                                            en.Children.Remove(en1);
+                                            root.Children.Remove(child);
                                             break;
                                         }
                                     }
@@ -703,31 +703,31 @@ namespace Vps
                                 // The child is added under the full Path, which may contain '/',
                                 // and its ADSI path is set explicitly to the matching metabase
                                 // location.
-                                DirectoryEntry en2 = en.Children.Add(Path, "IIsWebDirectory");
-                                en2.Path = "IIS://localhost/W3SVC/" + Child.Name + "/root/" + Path;
-                                en2.CommitChanges();
+                                DirectoryEntry dir = root.Children.Add(Path, "IIsWebDirectory");
+                                dir.Path = "IIS://localhost/W3SVC/" + Child.Name + "/root/" + Path;
+                                dir.CommitChanges();
 
-                                en2.Properties["AccessFlags"][0] = 1;
-                                en2.CommitChanges();
+                                dir.Properties["AccessFlags"][0] = 1;
+                                dir.CommitChanges();
                                 flagvalue = "处理成功";
                             }
                             else
                             {
                                 string[] paths = Path.Split('/');
                                 int pi = 0;
-                                DirectoryEntry en2 = en;
-                                DirectoryEntry en3 = en;
-                                // This walks the segments one level at a time. en3 ends up as the
+                                DirectoryEntry dir = root;
+                                DirectoryEntry parent = root;
+                                // This walks the segments one level at a time. parent ends up as the
                                 // parent of the last node that was looked up. If a segment is
-                                // missing, the walk stops with en2 null and nothing is removed.
-                                for (; pi < paths.Length && en2 != null; pi++)
+                                // missing, the walk stops with dir null and nothing is removed.
+                                for (; pi < paths.Length && dir != null; pi++)
                                 {
-                                    en3 = en2;
-                                    en2 = getNextEn(en2, paths[pi]);
+                                    parent = dir;
+                                    dir = getNextEn(dir, paths[pi]);
                                 }
-                                if (en2 != null)
+                                if (dir != null)
                                 {
-                                    en3.Children.Remove(en2);
+                                    parent.Children.Remove(dir);
                                 }
                                 flagvalue = "处理成功";
                             }
@@ -742,17 +742,17 @@ namespace Vps
         /// Returns the direct child with exactly this name (case-sensitive), or null if there is
         /// none.
         /// </summary>
-        private DirectoryEntry getNextEn(DirectoryEntry de, string Name)
+        private DirectoryEntry getNextEn(DirectoryEntry parent, string Name)
         {
-            DirectoryEntry des = null;
-            foreach (DirectoryEntry en1 in de.Children)
+            DirectoryEntry found = null;
+            foreach (DirectoryEntry child in parent.Children)
             {
-                if (en1.Name == Name)
+                if (child.Name == Name)
                 {
-                    des = en1; break;
+                    found = child; break;
                 }
             }
-            return des;
+            return found;
         }
         public bool ModifyWebSiteByUserName(Hashtable htWebSite, Hashtable htVirDir, string UserName)
         {
@@ -858,8 +858,7 @@ namespace Vps
                         {
                             if (pname == "AccessFlags")
                             {
-                                System.DirectoryServices.PropertyValueCollection ss = en.Properties[pname];
-                                string accessflag = ss[0].ToString();
+                                string accessflag = en.Properties[pname][0].ToString();
                                 // 513 is the same value as the 0x201 that CreateWebSite sets, so
                                 // only sites that differ from it are listed.
                                 if (accessflag.Trim() != "513")
@@ -989,7 +988,7 @@ namespace Vps
                     catch (Exception)
                     {
                         string KeyValue = VirDir.Properties["ScriptMaps"].Value.ToString();
-                        if (KeyValue.ToString().IndexOf(v) > 0)
+                        if (KeyValue.IndexOf(v) > 0)
                         {
                             siteName = siteName + Child.Properties["servercomment"].Value.ToString() + ";";
                         }
@@ -1741,7 +1740,6 @@ namespace Vps
                         if (VirDirTemp.Name.ToLower() == "root")
                         {
                             VirDir = VirDirTemp;
-                            VirDir = VirDirTemp;
                             str = str + VirDir.Properties["AnonymousUserName"].Value.ToString() + ",";
                             str = str + VirDir.Properties["AnonymousUserPass"].Value.ToString() + ",";
                             str = str + VirDir.Properties["Path"].Value.ToString() + ",";
@@ -1795,32 +1793,32 @@ namespace Vps
                     try
                     {
                         string txtResult = "";
-                        ProcessStartInfo ReadPCMacInfo = new ProcessStartInfo(aspnet_regiisPath);
+                        ProcessStartInfo regiisInfo = new ProcessStartInfo(aspnet_regiisPath);
                         // aspnet_regiis -s is applied to this site's metabase path, for example
                         // "W3SVC/8". The framework folder is chosen by IsV1.
                         string siteID = "W3SVC/" + Child.Name;
-                        ReadPCMacInfo.Arguments = " -s " + siteID;
+                        regiisInfo.Arguments = " -s " + siteID;
 
                         //不显示程序窗口
-                        ReadPCMacInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                        ReadPCMacInfo.UseShellExecute = false;
-                        ReadPCMacInfo.CreateNoWindow = true;
-                        ReadPCMacInfo.RedirectStandardOutput = true;
-                        ReadPCMacInfo.RedirectStandardError = true;
+                        regiisInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                        regiisInfo.UseShellExecute = false;
+                        regiisInfo.CreateNoWindow = true;
+                        regiisInfo.RedirectStandardOutput = true;
+                        regiisInfo.RedirectStandardError = true;
                         Process Proc = new Process();
 
-                        Proc.StartInfo = ReadPCMacInfo;
+                        Proc.StartInfo = regiisInfo;
                         Proc.Start();
                         // Standard output is read to the end before WaitForExit, so the child
                         // process cannot block on a full output pipe.
                         txtResult = Proc.StandardOutput.ReadToEnd();
                         Proc.WaitForExit();
-                        string txtResult2 = Proc.StandardError.ReadToEnd();
+                        string txtError = Proc.StandardError.ReadToEnd();
                         // Any text on standard error is treated as a failure and returned through
                         // the catch.
-                        if (txtResult2 != string.Empty)
+                        if (txtError != string.Empty)
                         {
-                            throw new Exception(txtResult2);
+                            throw new Exception(txtError);
                         }
 
                         return "版本切换成功" + siteID + txtResult;
