@@ -198,52 +198,52 @@ namespace Vps
 		{
 			outlookBar1 = new OutlookBar();
 
-			OutlookBarBand rootBand = new OutlookBarBand("网站管理");
-			rootBand.SmallImageList = wangzhanIcons;
-			rootBand.LargeImageList = wangzhanIcons;
+			OutlookBarBand wangzhanBand = new OutlookBarBand("网站管理");
+			wangzhanBand.SmallImageList = wangzhanIcons;
+			wangzhanBand.LargeImageList = wangzhanIcons;
 			// The number passed with each item is an index into the band's image list, not an
 			// identifier; clicks are matched by the item text alone.
-			rootBand.Items.Add(new OutlookBarItem("添加网站", 0));
-			rootBand.Items.Add(new OutlookBarItem("管理网站", 1));
+			wangzhanBand.Items.Add(new OutlookBarItem("添加网站", 0));
+			wangzhanBand.Items.Add(new OutlookBarItem("管理网站", 1));
 
-			rootBand.Background = SystemColors.AppWorkspace;
-			rootBand.TextColor = Color.White;
+			wangzhanBand.Background = SystemColors.AppWorkspace;
+			wangzhanBand.TextColor = Color.White;
 
-			outlookBar1.Bands.Add(rootBand);
+			outlookBar1.Bands.Add(wangzhanBand);
 
-			OutlookBarBand sbrbBand = new OutlookBarBand("MYSQL数据库管理");
-			sbrbBand.SmallImageList = mysqlIcons;
-			sbrbBand.LargeImageList = mysqlIcons;
-			sbrbBand.Items.Add(new OutlookBarItem("添加MYSQL数据库", 0));
-			sbrbBand.Items.Add(new OutlookBarItem("管理MYSQL数据库", 1));
+			OutlookBarBand mysqlBand = new OutlookBarBand("MYSQL数据库管理");
+			mysqlBand.SmallImageList = mysqlIcons;
+			mysqlBand.LargeImageList = mysqlIcons;
+			mysqlBand.Items.Add(new OutlookBarItem("添加MYSQL数据库", 0));
+			mysqlBand.Items.Add(new OutlookBarItem("管理MYSQL数据库", 1));
 
-			sbrbBand.Background = SystemColors.AppWorkspace;
-			sbrbBand.TextColor = Color.White;
+			mysqlBand.Background = SystemColors.AppWorkspace;
+			mysqlBand.TextColor = Color.White;
 
-			outlookBar1.Bands.Add(sbrbBand);
+			outlookBar1.Bands.Add(mysqlBand);
 
-			OutlookBarBand bceBand = new OutlookBarBand("MSSQL数据库管理");
-			bceBand.SmallImageList = mssqlIcons;
-			bceBand.LargeImageList = mssqlIcons;
-			bceBand.Items.Add(new OutlookBarItem("添加MSSQL数据库", 0));
-			bceBand.Items.Add(new OutlookBarItem("管理MSSQL数据库", 1));
+			OutlookBarBand mssqlBand = new OutlookBarBand("MSSQL数据库管理");
+			mssqlBand.SmallImageList = mssqlIcons;
+			mssqlBand.LargeImageList = mssqlIcons;
+			mssqlBand.Items.Add(new OutlookBarItem("添加MSSQL数据库", 0));
+			mssqlBand.Items.Add(new OutlookBarItem("管理MSSQL数据库", 1));
 
-			bceBand.Background = SystemColors.AppWorkspace;
-			bceBand.TextColor = Color.White;
+			mssqlBand.Background = SystemColors.AppWorkspace;
+			mssqlBand.TextColor = Color.White;
 
-			outlookBar1.Bands.Add(bceBand);
+			outlookBar1.Bands.Add(mssqlBand);
 
-			OutlookBarBand dsBand = new OutlookBarBand("配置信息");
-			dsBand.SmallImageList = peizhiIcons;
-			dsBand.LargeImageList = peizhiIcons;
-			dsBand.Items.Add(new OutlookBarItem("网站参数配置", 0));
-			dsBand.Items.Add(new OutlookBarItem("MYSQL数据库参数配置", 1));
-			dsBand.Items.Add(new OutlookBarItem("MSSQL数据库参数配置", 2));
+			OutlookBarBand peizhiBand = new OutlookBarBand("配置信息");
+			peizhiBand.SmallImageList = peizhiIcons;
+			peizhiBand.LargeImageList = peizhiIcons;
+			peizhiBand.Items.Add(new OutlookBarItem("网站参数配置", 0));
+			peizhiBand.Items.Add(new OutlookBarItem("MYSQL数据库参数配置", 1));
+			peizhiBand.Items.Add(new OutlookBarItem("MSSQL数据库参数配置", 2));
 
-			dsBand.Background = SystemColors.AppWorkspace;
-			dsBand.TextColor = Color.White;
+			peizhiBand.Background = SystemColors.AppWorkspace;
+			peizhiBand.TextColor = Color.White;
 
-			outlookBar1.Bands.Add(dsBand);
+			outlookBar1.Bands.Add(peizhiBand);
 
 			outlookBar1.Dock = DockStyle.Fill;
 			// Band index 3 is the fourth band added, so the settings band is the one open at
@@ -273,51 +273,51 @@ namespace Vps
 			// for character; an item whose text matches none leaves panel2 empty.
 			if(item.Text == "添加网站")
 			{
-				UserControl1 FTP = new UserControl1();
-				panel2.Controls.Add(FTP);
+				UserControl1 panel = new UserControl1();
+				panel2.Controls.Add(panel);
 			}
 			if(item.Text == "管理网站")
 			{
-				UserControl2 FTP = new UserControl2();
-				panel2.Controls.Add(FTP);
+				UserControl2 panel = new UserControl2();
+				panel2.Controls.Add(panel);
 			}
 			if(item.Text == "添加MYSQL数据库")
 			{
-				UserControl3 FTP = new UserControl3();
-				panel2.Controls.Add(FTP);
+				UserControl3 panel = new UserControl3();
+				panel2.Controls.Add(panel);
 			}
 			if(item.Text == "管理MYSQL数据库")
 			{
-				UserControl4 FTP = new UserControl4();
-				panel2.Controls.Add(FTP);
+				UserControl4 panel = new UserControl4();
+				panel2.Controls.Add(panel);
 			}
 			if(item.Text == "网站参数配置")
 			{
-				UserControl5 FTP = new UserControl5();
-				panel2.Controls.Add(FTP);
+				UserControl5 panel = new UserControl5();
+				panel2.Controls.Add(panel);
 			}
 			if(item.Text == "MYSQL数据库参数配置")
 			{
-				UserControl6 FTP = new UserControl6();
-				panel2.Controls.Add(FTP);
+				UserControl6 panel = new UserControl6();
+				panel2.Controls.Add(panel);
 			}
 			if(item.Text == "MSSQL数据库参数配置")
 			{
-				UserControl7 FTP = new UserControl7();
-				panel2.Controls.Add(FTP);
+				UserControl7 panel = new UserControl7();
+				panel2.Controls.Add(panel);
 			}
 
 
 			if(item.Text == "添加MSSQL数据库")
 			{
-				UserControl8 FTP = new UserControl8();
-				panel2.Controls.Add(FTP);
+				UserControl8 panel = new UserControl8();
+				panel2.Controls.Add(panel);
 			}
 
 			if(item.Text == "管理MSSQL数据库")
 			{
-				UserControl9 FTP = new UserControl9();
-				panel2.Controls.Add(FTP);
+				UserControl9 panel = new UserControl9();
+				panel2.Controls.Add(panel);
 			}
 
 
