@@ -21,14 +21,14 @@ namespace Vps
         public bool IsHasUser(string username)
         {
             bool returnvalue = false;
-            using (DirectoryEntry path = new DirectoryEntry(PATH))
+            using (DirectoryEntry dir = new DirectoryEntry(PATH))
             {
-                foreach (DirectoryEntry childs in path.Children)
-                using (childs)
+                foreach (DirectoryEntry child in dir.Children)
+                using (child)
                 {
                     // Compares without case, and matches any child of the machine entry, groups
                     // and services included, not only users.
-                    if (childs.Name.ToLower() == username.ToLower())
+                    if (child.Name.ToLower() == username.ToLower())
                     {
                         returnvalue = true;
                         break;
@@ -87,17 +87,17 @@ namespace Vps
         /// <param name="newpassword">新密码</param>
         public void UpdateUserPassword(string username, string newpassword)
         {
-            using (DirectoryEntry path = new DirectoryEntry(PATH))
+            using (DirectoryEntry dir = new DirectoryEntry(PATH))
             {
-                foreach (DirectoryEntry childs in path.Children)
-                using (childs)
+                foreach (DirectoryEntry child in dir.Children)
+                using (child)
                 {
                     // Matches only User entries, and the name comparison is case-sensitive, unlike
                     // IsHasUser. If no user matches, nothing happens.
-                    if ((childs.SchemaClassName == "User") && (childs.Name.ToString() == username))
+                    if ((child.SchemaClassName == "User") && (child.Name == username))
                     {
-                        childs.Invoke("SetPassword", new object[] { newpassword });
-                        childs.CommitChanges();
+                        child.Invoke("SetPassword", new object[] { newpassword });
+                        child.CommitChanges();
                         break;
                     }
                 }
@@ -116,7 +116,7 @@ namespace Vps
                 foreach (DirectoryEntry child in dir.Children)
                 using (child)
                 {
-                    if ((child.SchemaClassName == "User") && (child.Name.ToString() == username))
+                    if ((child.SchemaClassName == "User") && (child.Name == username))
                     {
                         dir.Children.Remove(child);
                         break;
@@ -172,13 +172,13 @@ namespace Vps
         public bool IsHasGroup(string groupName)
         {
             bool returnvalue = false;
-            using (DirectoryEntry path = new DirectoryEntry(PATH))
+            using (DirectoryEntry dir = new DirectoryEntry(PATH))
             {
-                foreach (DirectoryEntry childs in path.Children)
-                using (childs)
+                foreach (DirectoryEntry child in dir.Children)
+                using (child)
                 {
                     // Only a group with this name counts, not a user or service.
-                    if (childs.SchemaClassName.ToLower() == "group" && childs.Name.ToLower() == groupName.ToLower())
+                    if (child.SchemaClassName.ToLower() == "group" && child.Name.ToLower() == groupName.ToLower())
                     {
                         returnvalue = true;
                         break;
