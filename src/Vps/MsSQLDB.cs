@@ -191,14 +191,14 @@ namespace Vps
             {
                 myConnection.Open();
 
-                SqlDataAdapter myCommand = new SqlDataAdapter(sqlcmd, myConnection);
-                DataSet aa = new DataSet();
+                SqlDataAdapter adapter = new SqlDataAdapter(sqlcmd, myConnection);
+                DataSet ds = new DataSet();
 
-                SqlCommandBuilder builder3 = new SqlCommandBuilder(myCommand);
-                myCommand.Fill(aa);
+                SqlCommandBuilder builder = new SqlCommandBuilder(adapter);
+                adapter.Fill(ds);
                 myConnection.Close();
                 // A copy is returned so the table no longer belongs to the local DataSet.
-                return aa.Tables[0].Copy();
+                return ds.Tables[0].Copy();
             }
             catch (Exception e)
             {
@@ -670,15 +670,15 @@ namespace Vps
                 // another method holds it.
                 conn.Open();
 
-                SqlDataAdapter myCommand = new SqlDataAdapter(strSQL, conn);
-                DataSet aa = new DataSet();
+                SqlDataAdapter adapter = new SqlDataAdapter(strSQL, conn);
+                DataSet ds = new DataSet();
 
-                SqlCommandBuilder builder3 = new SqlCommandBuilder(myCommand);
-                myCommand.Fill(aa);
+                SqlCommandBuilder builder = new SqlCommandBuilder(adapter);
+                adapter.Fill(ds);
                 conn.Close();
                 // Only the first result set is returned. A batch with no result set throws when
                 // indexing Tables[0].
-                return aa.Tables[0].Copy();
+                return ds.Tables[0].Copy();
             }
             catch (Exception e)
             {
